@@ -107,7 +107,10 @@ namespace LineWithArrows
                 Matrix m = new Matrix();
                 //Arrow vector is reverse of line vector
                 Vector arrowVector = PF.StartPoint - LS.Point;
-                arrowVector.Normalize();
+                if (arrowVector.Length > 0)
+                {
+                    arrowVector.Normalize();
+                }
                 arrowVector = arrowVector * ArrowLength;
                 PathFigure arrow = new PathFigure();
                 PolyLineSegment plSeg = new PolyLineSegment();
@@ -138,7 +141,10 @@ namespace LineWithArrows
                 Matrix m = new Matrix();
                 //Arrow vector is similar to line vector
                 Vector arrowVector = LS.Point - PF.StartPoint;
-                arrowVector.Normalize();
+                if (arrowVector.Length > 0)
+                {
+                    arrowVector.Normalize();
+                }
                 arrowVector = arrowVector * ArrowLength;
                 PathFigure arrow = new PathFigure();
                 PolyLineSegment plSeg = new PolyLineSegment();
@@ -167,7 +173,10 @@ namespace LineWithArrows
                 m = new Matrix();
                 //Arrow vector is reverse of line vector
                 arrowVector = PF.StartPoint - LS.Point;
-                arrowVector.Normalize();
+                if (arrowVector.Length > 0)
+                {
+                    arrowVector.Normalize();
+                }
                 arrowVector = arrowVector * ArrowLength;
                 arrow = new PathFigure();
                 plSeg = new PolyLineSegment();
