@@ -28,17 +28,17 @@ namespace LineWithArrows
         #endregion
 
         #region Private Members
-        PathGeometry PG;
-        PathFigure PF;
-        LineSegment LS;
+        PathGeometry pathGeometry;
+        PathFigure pathFigure;
+        LineSegment lineSegment;
         #endregion
 
         #region Ctor
         public LineArrow()
         {
-            PG = new PathGeometry();
-            PF = new PathFigure();
-            LS = new LineSegment();
+            pathGeometry = new PathGeometry();
+            pathFigure = new PathFigure();
+            lineSegment = new LineSegment();
             Caps = ArrowEnds.Both;
         }
         #endregion
@@ -85,14 +85,14 @@ namespace LineWithArrows
             get
             {
                 //Compute Arrow
-                PG.Figures.Clear();
-                PF.Segments.Clear();
-                PG.Figures.Add(PF);
-                PF.Segments.Add(LS);
-                LS.Point = EndPoint;
-                PF.StartPoint = StartPoint;
+                pathGeometry.Figures.Clear();
+                pathFigure.Segments.Clear();
+                pathGeometry.Figures.Add(pathFigure);
+                pathFigure.Segments.Add(lineSegment);
+                lineSegment.Point = EndPoint;
+                pathFigure.StartPoint = StartPoint;
                 CalculateArrowHeads();
-                return PG;
+                return pathGeometry;
             }
         }
 
@@ -106,7 +106,7 @@ namespace LineWithArrows
                 #region End Arrow Calculation
                 Matrix m = new Matrix();
                 //Arrow vector is reverse of line vector
-                Vector arrowVector = PF.StartPoint - LS.Point;
+                Vector arrowVector = pathFigure.StartPoint - lineSegment.Point;
                 if (arrowVector.Length > 0)
                 {
                     arrowVector.Normalize();
@@ -117,12 +117,12 @@ namespace LineWithArrows
 
                 //Calculate first Arrow segment
                 m.Rotate(ArrowAngle / 2);
-                arrow.StartPoint = LS.Point + (arrowVector * m);
-                plSeg.Points.Add(LS.Point);
+                arrow.StartPoint = lineSegment.Point + (arrowVector * m);
+                plSeg.Points.Add(lineSegment.Point);
 
                 //Calculate second Arrow segment
                 m.Rotate(-ArrowAngle);
-                plSeg.Points.Add(LS.Point + (arrowVector * m));
+                plSeg.Points.Add(lineSegment.Point + (arrowVector * m));
 
                 //Draw arrow
                 arrow.Segments.Add(plSeg);
@@ -132,7 +132,7 @@ namespace LineWithArrows
                     arrow.IsClosed = true;
                     arrow.IsFilled = true;
                 }
-                PG.Figures.Add(arrow);
+                pathGeometry.Figures.Add(arrow);
                 #endregion
             }
             else
@@ -140,7 +140,7 @@ namespace LineWithArrows
                 #region Begin Arrow Calculation
                 Matrix m = new Matrix();
                 //Arrow vector is similar to line vector
-                Vector arrowVector = LS.Point - PF.StartPoint;
+                Vector arrowVector = lineSegment.Point - pathFigure.StartPoint;
                 if (arrowVector.Length > 0)
                 {
                     arrowVector.Normalize();
@@ -151,12 +151,12 @@ namespace LineWithArrows
 
                 //Calculate first Arrow segment
                 m.Rotate(ArrowAngle / 2);
-                arrow.StartPoint = PF.StartPoint + (arrowVector * m);
-                plSeg.Points.Add(PF.StartPoint);
+                arrow.StartPoint = pathFigure.StartPoint + (arrowVector * m);
+                plSeg.Points.Add(pathFigure.StartPoint);
 
                 //Calculate second Arrow segment
                 m.Rotate(-ArrowAngle);
-                plSeg.Points.Add(PF.StartPoint + (arrowVector * m));
+                plSeg.Points.Add(pathFigure.StartPoint + (arrowVector * m));
 
                 //Draw arrow
                 arrow.Segments.Add(plSeg);
@@ -166,13 +166,13 @@ namespace LineWithArrows
                     arrow.IsClosed = true;
                     arrow.IsFilled = true;
                 }
-                PG.Figures.Add(arrow);
+                pathGeometry.Figures.Add(arrow);
                 #endregion
 
                 #region End Arrow Calculation
                 m = new Matrix();
                 //Arrow vector is reverse of line vector
-                arrowVector = PF.StartPoint - LS.Point;
+                arrowVector = pathFigure.StartPoint - lineSegment.Point;
                 if (arrowVector.Length > 0)
                 {
                     arrowVector.Normalize();
@@ -183,12 +183,12 @@ namespace LineWithArrows
 
                 //Calculate first Arrow segment
                 m.Rotate(ArrowAngle / 2);
-                arrow.StartPoint = LS.Point + (arrowVector * m);
-                plSeg.Points.Add(LS.Point);
+                arrow.StartPoint = lineSegment.Point + (arrowVector * m);
+                plSeg.Points.Add(lineSegment.Point);
 
                 //Calculate second Arrow segment
                 m.Rotate(-ArrowAngle);
-                plSeg.Points.Add(LS.Point + (arrowVector * m));
+                plSeg.Points.Add(lineSegment.Point + (arrowVector * m));
 
                 //Draw arrow
                 arrow.Segments.Add(plSeg);
@@ -198,7 +198,7 @@ namespace LineWithArrows
                     arrow.IsClosed = true;
                     arrow.IsFilled = true;
                 }
-                PG.Figures.Add(arrow);
+                pathGeometry.Figures.Add(arrow);
                 #endregion
             }
         }
